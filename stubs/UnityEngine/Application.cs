@@ -69,6 +69,7 @@ namespace UnityEngine
 
         public static float fixedDeltaTime => 0.02f;
         public static float deltaTime => fixedDeltaTime * timeScale;
-        public static float time { get; internal set; }
+        public static double timeAsDouble { get; internal set; }
+        public static float time => (float)timeAsDouble;
     }
 }

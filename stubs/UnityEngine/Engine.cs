@@ -13,7 +13,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public IEnumerator body;
-            public float wakeAt;
+            public double wakeAt;
             public int frame;
         }
 
@@ -30,7 +30,7 @@ namespace UnityEngine
         {
             SceneManager.LoadPending();
             frame++;
-            Time.time += Time.deltaTime;
+            Time.timeAsDouble += Time.deltaTime;
             foreach (MonoBehaviour script in Live<MonoBehaviour>())
             {
                 if (!script.started && IsLive(script))
@@ -46,7 +46,7 @@ namespace UnityEngine
             }
             SendAll("Update");
             foreach (Routine routine in routines.ToArray())
-                if (routine.frame < frame && Time.time >= routine.wakeAt - 0.0001f && IsLive(routine.owner))
+                if (routine.frame < frame && Time.timeAsDouble >= routine.wakeAt - 0.0001 && IsLive(routine.owner))
                     Step(routine);
             SendAll("LateUpdate");
             Input.EndFrame();
@@ -132,7 +132,7 @@ namespace UnityEngine
             if (!more)
                 routines.Remove(routine);
             else
-                routine.wakeAt = routine.body.Current is WaitForSeconds wait ? Time.time + wait.seconds : 0f;
+                routine.wakeAt = routine.body.Current is WaitForSeconds wait ? Time.timeAsDouble + wait.seconds : 0;
         }
     }
 }
