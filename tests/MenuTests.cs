@@ -3,16 +3,21 @@ using Xunit;
 
 public class MenuTests
 {
+    private static void OpenAndCancel(string open, string cancel, string panel)
+    {
+        Play.Menu();
+        Play.Do("click MenuSceneController " + open, "frames 10");
+        Assert.True(GameObject.Find(panel).activeSelf);
+        Assert.Equal(3f, Play.Position("Main Camera").x, 3);
+        Play.Do("click MenuSceneController " + cancel, "frames 10");
+        Assert.Null(GameObject.Find(panel));
+        Assert.Equal(0f, Play.Position("Main Camera").x, 3);
+    }
+
     [Fact]
     public void NewGameSlotShowsPanelAndLoadsWorldAfterTwoSeconds()
     {
-        Play.Menu();
-        Play.Do("click MenuSceneController NewGame", "frames 10");
-        Assert.True(GameObject.Find("SelectNewLoad").activeSelf);
-        Assert.Equal(3f, Play.Position("Main Camera").x, 3);
-        Play.Do("click MenuSceneController cancelNewGame", "frames 10");
-        Assert.Null(GameObject.Find("SelectNewLoad"));
-        Assert.Equal(0f, Play.Position("Main Camera").x, 3);
+        OpenAndCancel("NewGame", "cancelNewGame", "SelectNewLoad");
 
         Play.Do("click MenuSceneController NewGameSave 2");
         Assert.Equal((2, 1, 500), (PlayerPrefs.GetInt("indexSave"), PlayerPrefs.GetInt("NewGame"), PlayerPrefs.GetInt("width")));
@@ -27,13 +32,7 @@ public class MenuTests
     public void LoadGameSlotLoadsAfterTwoSecondsAndEmptySlotLogs()
     {
         System.IO.File.Delete(System.IO.Path.Combine(Play.SaveFolder, "world.data.3"));
-        Play.Menu();
-        Play.Do("click MenuSceneController LoadGame", "frames 10");
-        Assert.True(GameObject.Find("SelectSavedLoad").activeSelf);
-        Assert.Equal(3f, Play.Position("Main Camera").x, 3);
-        Play.Do("click MenuSceneController cancelLoadGame", "frames 10");
-        Assert.Null(GameObject.Find("SelectSavedLoad"));
-        Assert.Equal(0f, Play.Position("Main Camera").x, 3);
+        OpenAndCancel("LoadGame", "cancelLoadGame", "SelectSavedLoad");
 
         Play.Do("click MenuSceneController LoadGameSave 3");
         Assert.Equal((3, 0), (PlayerPrefs.GetInt("indexSave"), PlayerPrefs.GetInt("NewGame")));

@@ -15,9 +15,7 @@ namespace UnityEngine
         W,
         LeftShift,
         LeftArrow,
-        RightArrow,
-        UpArrow,
-        DownArrow
+        RightArrow
     }
 
     public static class Input
