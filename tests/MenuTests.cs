@@ -9,6 +9,7 @@ public class MenuTests
         Play.Do("click MenuSceneController " + open, "frames 10");
         Assert.True(GameObject.Find(panel).activeSelf);
         Assert.Equal(3f, Play.Position("Main Camera").x, 3);
+        Assert.Equal(-10f, Play.Position("Main Camera").z);
         Play.Do("click MenuSceneController " + cancel, "frames 10");
         Assert.Null(GameObject.Find(panel));
         Assert.Equal(0f, Play.Position("Main Camera").x, 3);
@@ -49,6 +50,7 @@ public class MenuTests
         Play.Menu();
         Play.Do("click MenuSceneController MoveToOptions", "frames 60");
         Assert.Equal(-20f, Play.Position("Main Camera").x, 3);
+        Assert.Equal(-10f, Play.Position("Main Camera").z);
         Play.Do("click MenuSceneController BackFromOptions", "frames 70");
         Assert.Equal(0f, Play.Position("Main Camera").x, 3);
     }

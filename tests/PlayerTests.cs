@@ -28,6 +28,7 @@ public class PlayerTests
         Play.Do("button 1 down", "frames 1", "key A down", "frames 30", "key A up", "button 1 up");
         Assert.Equal(start, Player.position.x, 3);
         Assert.Equal((-1f, true), (Player.localScale.x, Play.Find<SpriteRenderer>("MetalBall").flipX));
+        Assert.Equal(-10f, Play.Position("Main Camera").z);
     }
 
     private static float Peak(int holdFrames)
@@ -67,6 +68,7 @@ public class PlayerTests
         Assert.Equal("Idle", animator.currentStateName);
         Play.Do("key D down", "frames 5");
         Assert.Equal("Walk", animator.currentStateName);
+        Assert.True(animator.stateTime > 0.05f, "the walk restarts every frame");
         Play.Do("key LeftShift down", "frames 2");
         Assert.Equal("Run", animator.currentStateName);
         Play.Do("key LeftShift up", "key D up", "key A down", "frames 5");

@@ -70,6 +70,7 @@ public class WorldTests
         (int x, int ground) = Play.Ground();
         Play.Scroll(-1);
         Play.ClickCell(0, x + 3, ground + 5);
+        world.SetTile(17, Play.Cell(x + 4, ground + 5), false);
         Play.Do("click World SaveMap");
         Vector3 saved = Play.Position("Player");
         Play.Do("key D down", "frames 20", "key D up", "click SceneControlls ExitGame", "frames 1", "click MenuSceneController LoadGameSave 2", "frames 101");
@@ -77,6 +78,7 @@ public class WorldTests
         ProceduralTiles loaded = Play.Find<ProceduralTiles>("World");
         Assert.Equal(saved, Play.Position("Player"));
         Assert.Equal("D", loaded.mainTileMap.GetTile(new Vector3Int(x + 3, ground + 5)).name);
+        Assert.Equal("V", loaded.backTileMap.GetTile(new Vector3Int(x + 4, ground + 5)).name);
         Assert.Equal("S", loaded.mainTileMap.GetTile(new Vector3Int(x + 20, ground)).name);
         Assert.Null(loaded.mainTileMap.GetTile(new Vector3Int(x + 20, ground + 1)));
     }

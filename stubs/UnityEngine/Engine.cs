@@ -25,7 +25,7 @@ namespace UnityEngine
         /// <summary>The objects of the loaded scene, in the order they were made.</summary>
         public static IReadOnlyList<GameObject> Objects => objects;
 
-        /// <summary>One frame, as Unity orders it: a pending scene load, Start, FixedUpdate and physics, Update, coroutines, LateUpdate.</summary>
+        /// <summary>One frame, as Unity orders it: a pending scene load, Start, FixedUpdate and physics, Update, coroutines, animators, LateUpdate.</summary>
         public static void RunFrame()
         {
             SceneManager.LoadPending();
@@ -48,6 +48,8 @@ namespace UnityEngine
             foreach (Routine routine in routines.ToArray())
                 if (routine.frame < frame && Time.timeAsDouble >= routine.wakeAt - 0.0001 && IsLive(routine.owner))
                     Step(routine);
+            foreach (Animator animator in Live<Animator>())
+                animator.stateTime += Time.deltaTime * animator.speed;
             SendAll("LateUpdate");
             Input.EndFrame();
         }

@@ -90,6 +90,13 @@ namespace UnityEngine
             return (int)hash;
         }
 
-        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer) => state = stateHashName;
+        /// <summary>Seconds that the current state has played since CrossFade last started it.</summary>
+        public float stateTime;
+
+        public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer)
+        {
+            state = stateHashName;
+            stateTime = 0f;
+        }
     }
 }

@@ -23,17 +23,17 @@ public class MenuSceneController : MonoBehaviour
     {
         if (moveToSave)
         {
-            Camera.main.transform.position = Vector2.MoveTowards(Camera.main.transform.position, SaveTarget.position, 0.3f);
+            Camera.main.transform.position = (Vector3)Vector2.MoveTowards(Camera.main.transform.position, SaveTarget.position, 0.3f) + new Vector3(0f, 0f, Camera.main.transform.position.z);
 
         }
         if (moveToStart)
         {
-            Camera.main.transform.position = Vector2.MoveTowards(Camera.main.transform.position, StartTarget.position, 0.3f);
+            Camera.main.transform.position = (Vector3)Vector2.MoveTowards(Camera.main.transform.position, StartTarget.position, 0.3f) + new Vector3(0f, 0f, Camera.main.transform.position.z);
 
         }
         if (moveToOptions)
         {
-            Camera.main.transform.position = Vector2.MoveTowards(Camera.main.transform.position, OptionsTarget.position, 0.4f);
+            Camera.main.transform.position = (Vector3)Vector2.MoveTowards(Camera.main.transform.position, OptionsTarget.position, 0.4f) + new Vector3(0f, 0f, Camera.main.transform.position.z);
 
         }
     }

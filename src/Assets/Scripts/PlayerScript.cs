@@ -77,7 +77,7 @@ public class PlayerScript : MonoBehaviour
     // Tiempo para el disparo
 
     private float shootTime = 0.61f;
-    private int state;
+    private int state, currentState;
     private bool aiming, shooting,aimBackWards,shootTimer = true ;
 
     // Animaciones de movimiento
@@ -282,10 +282,11 @@ public class PlayerScript : MonoBehaviour
     private void Animations()
     {
         state = getState();
-        if (animator.GetHashCode() != state)
+        if (currentState != state)
         {
             // se le indica el estado
             animator.CrossFade(state, 0f, 0);
+            currentState = state;
         }
     }
 
@@ -402,13 +403,13 @@ public class PlayerScript : MonoBehaviour
         {
             aimBackWards = true;
             angle = 180 - angle;
-            transform.localScale = new Vector3(-1f, transform.localScale.y);
+            transform.localScale = new Vector3(-1f, transform.localScale.y, transform.localScale.z);
             MetalBall.flipX = true;
         }
         else
         {
             aimBackWards = false;
-            transform.localScale = new Vector3(1f, transform.localScale.y);
+            transform.localScale = new Vector3(1f, transform.localScale.y, transform.localScale.z);
             MetalBall.flipX = false;
         }
         return angle;

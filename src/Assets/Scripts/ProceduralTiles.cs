@@ -1426,7 +1426,9 @@ public class ProceduralTiles : MonoBehaviour {
                         blocksTilesArray[backgroundTileMapArray[x, y] - materialTilesArray.Length]);
                 }else {
                     mainTileMap.SetTile(new Vector3Int(x, y), materialTilesArray[tileMapArray[x, y]]);
-                    backTileMap.SetTile(new Vector3Int(x, y), materialTilesArray[backgroundTileMapArray[x, y]]);
+                    backTileMap.SetTile(new Vector3Int(x, y), backgroundTileMapArray[x, y] >= materialTilesArray.Length
+                        ? blocksTilesArray[backgroundTileMapArray[x, y] - materialTilesArray.Length]
+                        : materialTilesArray[backgroundTileMapArray[x, y]]);
                 }
             }
 
@@ -1497,7 +1499,16 @@ public class ProceduralTiles : MonoBehaviour {
             }
 
 
-            if (backgroundTileMapArray[x, y] >= materialTilesArray.Length) {
+            if (backgroundTileMapArray[x, y] >= materialTilesArray.Length + blocksTilesArray.Length +
+                grassTile.Length) {
+                backTileMap.SetTile(new Vector3Int(x, y),
+                    treeTile[
+                        backgroundTileMapArray[x, y] -
+                        (materialTilesArray.Length + blocksTilesArray.Length + grassTile.Length)]);
+            } else if (backgroundTileMapArray[x, y] >= materialTilesArray.Length + blocksTilesArray.Length) {
+                backTileMap.SetTile(new Vector3Int(x, y),
+                    grassTile[backgroundTileMapArray[x, y] - (materialTilesArray.Length + blocksTilesArray.Length)]);
+            } else if (backgroundTileMapArray[x, y] >= materialTilesArray.Length) {
                 backTileMap.SetTile(new Vector3Int(x, y),
                     blocksTilesArray[backgroundTileMapArray[x, y] - materialTilesArray.Length]);
             } else {
