@@ -75,7 +75,7 @@ public class ProceduralTiles : MonoBehaviour {
 
     private void Update() {
         if (isFirstUpdate) {
-            isFirstUpdate = !isFirstUpdate;
+            isFirstUpdate = false;
             if (PlayerPrefs.GetInt("NewGame") == 1) {
                 width = PlayerPrefs.GetInt("width");
                 CreateTilemap();
