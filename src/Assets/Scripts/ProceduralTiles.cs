@@ -1413,7 +1413,7 @@ public class ProceduralTiles : MonoBehaviour {
         }
 
         leftWorldBorder.transform.position =
-            new Vector2((50) * 0.2962963f, fractalNoiseHeight[50] * 0.2962963f + 0.2962963f);
+            new Vector2(50 * 0.2962963f, fractalNoiseHeight[50] * 0.2962963f + 0.2962963f);
         rightWorldBorder.transform.position =
             new Vector2((width - 50) * 0.2962963f, fractalNoiseHeight[width - 50] * 0.2962963f + 0.2962963f);
 
@@ -1476,7 +1476,7 @@ public class ProceduralTiles : MonoBehaviour {
         }
 
         leftWorldBorder.transform.position =
-            new Vector2(14.814815f, fractalNoiseHeight[50] * 0.2962963f + 0.2962963f);
+            new Vector2(50 * 0.2962963f, fractalNoiseHeight[50] * 0.2962963f + 0.2962963f);
         rightWorldBorder.transform.position =
             new Vector2((width - 50) * 0.2962963f, fractalNoiseHeight[width - 50] * 0.2962963f + 0.2962963f);
 
