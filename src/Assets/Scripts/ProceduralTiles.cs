@@ -1461,8 +1461,7 @@ public class ProceduralTiles : MonoBehaviour {
         LightValues = data.LightValues;
         height = data.Height;
         width = data.Width;
-        var playerPos = new Vector3(data.PlayerPosX, data.PlayerPosY);
-        player.transform.position = playerPos;
+        player.transform.position = new Vector3(data.PlayerPosX, data.PlayerPosY);
         backgroundTileMapArray = data.BackgroundTileMapArray;
         seed = data.seed;
         var fractalNoiseHeight = FractalNoise(width, seed);
