@@ -42,7 +42,7 @@ public class SceneControlls : MonoBehaviour
 
     private void LateUpdate()
     {
-        fpsText.text = "FPS : " + Math.Round((1f / Time.deltaTime)).ToString();
+        fpsText.text = "FPS : " + Math.Round(1f / Time.deltaTime).ToString();
     }
 
     public void DynamicTextureON()
